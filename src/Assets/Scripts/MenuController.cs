@@ -112,9 +112,9 @@ public class MenuController : MonoBehaviour {
 				break;
 			}
 			case TouchPhase.Ended: {
-				ison = !ison;
 
 				if (selected != null) {
+					ison = !ison;
 					topmenu.SetActive(ison);
 					bottommenu.SetActive(ison);
 					if (menuId == 0) {
