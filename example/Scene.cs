@@ -125,7 +125,7 @@ public class Scene {
 		return true;
 	}
 
-	void Touch (TouchPhase phase, float x, float z) {
+	public void Touch (TouchPhase phase, float x, float z) {
 		Input.touches = new[] { new Touch { phase = phase, position = Camera.main.WorldToScreenPoint (new Vector3 (x, 0, z)) } };
 		Engine.Frame ();
 		Input.touches = new Touch[0];

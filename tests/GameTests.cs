@@ -35,6 +35,13 @@ public class GameTests : IDisposable {
 		}
 	}
 
+	// A swipe's touches with no frames after them: its block is still sliding.
+	void Quick (float x1, float z1, float x2, float z2) {
+		scene.Touch (TouchPhase.Began, x1, z1);
+		scene.Touch (TouchPhase.Moved, x2, z2);
+		scene.Touch (TouchPhase.Ended, x2, z2);
+	}
+
 	[Fact]
 	public void StartShowsLevelOneItsLabelAndTheBanner () {
 		Assert.Equal ("label: level 1\nblock_blue -6 -4\nblock_green -6 -1\nblock_blue -6 2\nblock_blue -4 -4\nblock_red -3 -1\nblock_blue -4 2\n"
@@ -79,7 +86,9 @@ public class GameTests : IDisposable {
 		Play (winLevel1[..^1]);
 		Assert.Equal (0, PlayerPrefs.GetInt ("lv1", 0));
 		Assert.EndsWith ("shown: ", scene.State ());
-		Play (winLevel1[^1]);
+		// the last slide, and a touch on another block before it ends
+		Quick (-1, -1, 2, -2);
+		Play ("tap -6 -4");
 		Assert.Equal (2, PlayerPrefs.GetInt ("lv1", 0));
 		Assert.Contains ("block_red 1 -1\n", scene.State ());
 		Assert.EndsWith ("shown: topmenu bottommenu c1", scene.State ());
@@ -105,6 +114,13 @@ public class GameTests : IDisposable {
 		Assert.Contains ("cells 2 -2, 2 0\n", scene.State ());
 		Play ("drag 0 -2 2 -2", home, n1);
 		Assert.Equal (start, scene.State ());
+		// the walls stand after a restart: the top-left blue may not slide off the board
+		Assert.False (scene.blocks[0].transform.FindChild ("block").gameObject.GetComponent<BlockController> ().SetDir (6));
+		// a level chosen while a block still slides
+		Play (home);
+		Quick (0, -2, 2, -2);
+		Play (n1);
+		Assert.Equal (start, scene.State ());
 	}
 
 	[Fact]
@@ -117,6 +133,9 @@ public class GameTests : IDisposable {
 		Assert.Equal (255, shot.Data[(200 * 400 + 200) * 4]);
 		Assert.Equal (0, shot.Data[(140 * 400 + 140) * 4]);
 		Assert.Contains ("startActivity(android.content.Intent.createChooser(", output.ToString ());
+		File.Delete (shots[0]);
+		Play (home, fb);
+		Assert.Single (Directory.GetFiles (folder, "*.png"));
 	}
 
 	[Fact]

@@ -52,6 +52,9 @@ public class BlockController : MonoBehaviour {
 
 	public void reorigin(){
 		gameObject.transform.parent.transform.position = new Vector3 (x0, y0, z0);
+		movedir = 0;
+		dx = 0;
+		dz = 0;
 		Reset ();
 	}
 

@@ -36,6 +36,7 @@ public class GameManager : MonoBehaviour {
 			_bA = blocks[i];
 			BlockController _bCA = _bA.transform.FindChild ("block").gameObject.GetComponent<BlockController> ();
 			_bCA.resetCheck ();
+			_bCA.checkWall ();
 		}
 		
 		for (i = len-1; i >=0; i--) {

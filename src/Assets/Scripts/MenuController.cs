@@ -208,6 +208,7 @@ public class MenuController : MonoBehaviour {
 		screenTexture = new Texture2D(400, 400, TextureFormat.RGB24, true);
 		screenTexture.ReadPixels(new Rect(Screen.width/2-200, Screen.height/2-200, 400, 400), 0, 0);
 		screenTexture.Apply();
+		isphotosaved = false;
 
 		DoShare ();
 		isProcessing = false;

@@ -35,9 +35,9 @@ public class Selector : MonoBehaviour {
 				blcontroller.checkWall();
 				blcontroller.DB();
 				blcontroller.setReset (false);
-				if (selected.transform.parent.name.Equals ("block_red")) {
-					float _x = selected.transform.position.x;
-					float _z = selected.transform.position.z;
+				if (blcontroller.transform.parent.name.Equals ("block_red")) {
+					float _x = blcontroller.transform.position.x;
+					float _z = blcontroller.transform.position.z;
 
 					if(_x==1 && _z == -1){
 						gm.saveScore();
