@@ -107,8 +107,8 @@ public class Scene {
 		return o;
 	}
 
-	// drag X1 Z1 X2 Z2, or tap X Z, in world units; false for anything else.
-	public bool Run (string line) {
+	// drag X1 Z1 X2 Z2, or tap X Z, in world units, then some frames (by default enough for a slide); false for anything else.
+	public bool Run (string line, int frames = 30) {
 		string[] words = line.Split (' ', StringSplitOptions.RemoveEmptyEntries);
 		float[] at = words.Skip (1).Select (w => float.TryParse (w, NumberStyles.Float, CultureInfo.InvariantCulture, out float v) ? v : float.NaN).ToArray ();
 		if (at.Any (float.IsNaN) || !(words[0] == "drag" && at.Length == 4 || words[0] == "tap" && at.Length == 2)) {
@@ -119,13 +119,13 @@ public class Scene {
 			Touch (TouchPhase.Moved, at[2], at[3]);
 		}
 		Touch (TouchPhase.Ended, at[at.Length - 2], at[at.Length - 1]);
-		for (int i = 0; i < 30; i++) {
+		for (int i = 0; i < frames; i++) {
 			Engine.Frame ();
 		}
 		return true;
 	}
 
-	public void Touch (TouchPhase phase, float x, float z) {
+	void Touch (TouchPhase phase, float x, float z) {
 		Input.touches = new[] { new Touch { phase = phase, position = Camera.main.WorldToScreenPoint (new Vector3 (x, 0, z)) } };
 		Engine.Frame ();
 		Input.touches = new Touch[0];

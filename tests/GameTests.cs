@@ -35,13 +35,6 @@ public class GameTests : IDisposable {
 		}
 	}
 
-	// A swipe's touches with no frames after them: its block is still sliding.
-	void Quick (float x1, float z1, float x2, float z2) {
-		scene.Touch (TouchPhase.Began, x1, z1);
-		scene.Touch (TouchPhase.Moved, x2, z2);
-		scene.Touch (TouchPhase.Ended, x2, z2);
-	}
-
 	[Fact]
 	public void StartShowsLevelOneItsLabelAndTheBanner () {
 		Assert.Equal ("label: level 1\nblock_blue -6 -4\nblock_green -6 -1\nblock_blue -6 2\nblock_blue -4 -4\nblock_red -3 -1\nblock_blue -4 2\n"
@@ -87,7 +80,7 @@ public class GameTests : IDisposable {
 		Assert.Equal (0, PlayerPrefs.GetInt ("lv1", 0));
 		Assert.EndsWith ("shown: ", scene.State ());
 		// the last slide, and a touch on another block before it ends
-		Quick (-1, -1, 2, -2);
+		Assert.True (scene.Run ("drag -1 -1 2 -2", 0));
 		Play ("tap -6 -4");
 		Assert.Equal (2, PlayerPrefs.GetInt ("lv1", 0));
 		Assert.Contains ("block_red 1 -1\n", scene.State ());
@@ -118,7 +111,7 @@ public class GameTests : IDisposable {
 		Assert.False (scene.blocks[0].transform.FindChild ("block").gameObject.GetComponent<BlockController> ().SetDir (6));
 		// a level chosen while a block still slides
 		Play (home);
-		Quick (0, -2, 2, -2);
+		Assert.True (scene.Run ("drag 0 -2 2 -2", 0));
 		Play (n1);
 		Assert.Equal (start, scene.State ());
 	}
