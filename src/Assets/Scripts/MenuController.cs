@@ -199,7 +199,7 @@ public class MenuController : MonoBehaviour {
 		
 	}
 
-	public IEnumerator TakeSreenShot()
+	public IEnumerator TakeScreenShot()
 	{
 
 		isProcessing = true;
@@ -251,7 +251,7 @@ public class MenuController : MonoBehaviour {
 
 	public void DoCapture(){
 		if (!isProcessing) {
-			StartCoroutine (TakeSreenShot ());
+			StartCoroutine (TakeScreenShot ());
 		}
 	}
 

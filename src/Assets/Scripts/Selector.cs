@@ -21,7 +21,7 @@ public class Selector : MonoBehaviour {
 	private int dir;
 
 	void Start () {
-		gm = base.gameObject.GetComponentInParent<GameManager>();
+		gm = gameObject.GetComponentInParent<GameManager>();
 		mnu = GameObject.Find ("home").GetComponent<MenuController> ();
 	}
 	
