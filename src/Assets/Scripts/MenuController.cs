@@ -279,15 +279,15 @@ public class MenuController : MonoBehaviour {
 		int offset_x = (tex1.width - tex2.width) / 2;
 		int offset_y = (tex1.height - tex2.height) / 2;
 		
-		for (int y=0; y<tex2.width; ++y)
+		for (int x=0; x<tex2.width; ++x)
 		{
-			for (int x=0; x<tex2.height; ++x)
+			for (int y=0; y<tex2.height; ++y)
 			{
 				
-				Color tmp = tex2.GetPixel(y,x)  * tex2.GetPixel(y,x).a;
-				Color bgColor = newTex.GetPixel(y+offset_x,x+offset_y) * (1.0f-tmp.a);
+				Color tmp = tex2.GetPixel(x,y)  * tex2.GetPixel(x,y).a;
+				Color bgColor = newTex.GetPixel(x+offset_x,y+offset_y) * (1.0f-tmp.a);
 				
-				newTex.SetPixel(y+offset_x,x+offset_y,bgColor + tmp);
+				newTex.SetPixel(x+offset_x,y+offset_y,bgColor + tmp);
 			}
 		}
 		
