@@ -146,16 +146,16 @@ public class MenuController : MonoBehaviour {
 						cell1.GetComponent<CellController>().Reset();
 						cell2.GetComponent<CellController>().Reset();
 					}
-					int l_level_1 = PlayerPrefs.GetInt ("lv1" , 0);
-					if(l_level_1==2){
+					int l_score = PlayerPrefs.GetInt ("lv1" , 0);
+					if(l_score==2){
 						c1.SetActive(true);
 					}
-					l_level_1 = PlayerPrefs.GetInt ("lv2" , 0);
-					if(l_level_1==2){
+					l_score = PlayerPrefs.GetInt ("lv2" , 0);
+					if(l_score==2){
 						c2.SetActive(true);
 					}
-					l_level_1 = PlayerPrefs.GetInt ("lv3" , 0);
-					if(l_level_1==2){
+					l_score = PlayerPrefs.GetInt ("lv3" , 0);
+					if(l_score==2){
 						c3.SetActive(true);
 					}
 				}
@@ -171,16 +171,16 @@ public class MenuController : MonoBehaviour {
 		ison = on;
 		topmenu.SetActive(on);
 		bottommenu.SetActive(on);
-		int l_level_1 = PlayerPrefs.GetInt ("lv1" , 0);
-		if(l_level_1==2){
+		int l_score = PlayerPrefs.GetInt ("lv1" , 0);
+		if(l_score==2){
 			c1.SetActive(true);
 		}
-		l_level_1 = PlayerPrefs.GetInt ("lv2" , 0);
-		if(l_level_1==2){
+		l_score = PlayerPrefs.GetInt ("lv2" , 0);
+		if(l_score==2){
 			c2.SetActive(true);
 		}
-		l_level_1 = PlayerPrefs.GetInt ("lv3" , 0);
-		if(l_level_1==2){
+		l_score = PlayerPrefs.GetInt ("lv3" , 0);
+		if(l_score==2){
 			c3.SetActive(true);
 		}
 	}
