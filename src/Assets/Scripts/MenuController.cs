@@ -258,14 +258,14 @@ public class MenuController : MonoBehaviour {
 	public static Texture2D textureFromSprite(Sprite sprite)
 	{
 		if(sprite.rect.width != sprite.texture.width){
-			Texture2D newText = new Texture2D((int)sprite.rect.width,(int)sprite.rect.height);
+			Texture2D newTex = new Texture2D((int)sprite.rect.width,(int)sprite.rect.height);
 			Color[] newColors = sprite.texture.GetPixels((int)sprite.textureRect.x, 
 			                                             (int)sprite.textureRect.y, 
 			                                             (int)sprite.textureRect.width, 
 			                                             (int)sprite.textureRect.height );
-			newText.SetPixels( newColors );
-			newText.Apply();
-			return newText;
+			newTex.SetPixels( newColors );
+			newTex.Apply();
+			return newTex;
 		} else
 			return sprite.texture;
 	}
